@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UiController : MonoBehaviour
+{
+    public void OnQuit()
+    {
+        Application.Quit();
+    }
+}

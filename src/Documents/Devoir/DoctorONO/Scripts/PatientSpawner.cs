@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PatientSpawner : MonoBehaviour
+{
+    [SerializeField] private PatientsManager _patientsManager = null;
+
+    private void Awake()
+    {
+        _patientsManager.InstanstatiatePatient(transform.position, transform.rotation);
+    }
+}
