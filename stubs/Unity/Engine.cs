@@ -126,7 +126,7 @@ namespace UnityEngine
 
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
 
-        public static float Range(float min, float max) => min + (max - min) * _random.Next(0x1000001) / 0x1000000f;
+        public static float Range(float min, float max) => min + (max - min) * _random.Next(16777217) / 16777216f;
     }
 
     public static class Debug
@@ -140,6 +140,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            Engine.Print("fin de l'application");
             isPlaying = false;
         }
     }

@@ -75,6 +75,12 @@ public class EncyclopedieManager : MonoBehaviour
 
     private void OnUpdate()
     {
+        //Ouvre ou ferme le livre avec la touche P
+        if (Input.GetKeyDown(KeyCode.P))
+        {
+            ShowBook();
+        }
+
         //Affiches les boutons en fonction du nombre de page
         if (_pageNumberMax == 1)
         {
