@@ -91,9 +91,10 @@ namespace UnityEngine
             StartPending();
             foreach (GameObject gameObject in Objects.ToArray())
             {
-                foreach (Component component in gameObject.components.ToArray())
+                // Un objet caché ou détruit pendant l'image n'a pas d'Update
+                if (gameObject.activeInHierarchy && Objects.Contains(gameObject))
                 {
-                    if (gameObject.activeInHierarchy && Objects.Contains(gameObject))
+                    foreach (Component component in gameObject.components.ToArray())
                     {
                         Call(component, "Update");
                     }
