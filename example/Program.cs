@@ -240,7 +240,7 @@ public static class Host
         Button("quit", pausePanel, "Quitter", uiController.OnQuit);
     }
 
-    // Les maladies et leurs symptômes (un multiple de 4, au moins 3 symptômes chacune)
+    // Les maladies et leurs symptômes (au moins 4, au moins 3 symptômes chacune)
     private static DeceaseAndCause[] Diseases => new[]
     {
         new DeceaseAndCause("la grippe", new[] { "de la fièvre", "des courbatures", "une grande fatigue" }),

@@ -48,17 +48,19 @@ public class GameTests
     }
 
     [Fact]
-    public void Patient_ComesWithDiseaseFromListNeverTheFirst_AndColour()
+    public void Patient_ComesWithAnyDiseaseFromList_AndColour()
     {
         PatientsManager manager = Find<PatientsManager>();
         Assert.NotEqual(default, manager.Patient.GetComponent<Renderer>().sharedMaterial.color);
-        for (int i = 0; i < 100; i++)
+        HashSet<int> seen = new HashSet<int>();
+        for (int i = 0; i < 300; i++)
         {
             int index = Array.FindIndex(manager.DeceaseAndCause, d => d._deceases == manager.Patient.Type);
-            Assert.True(index >= 1);
+            seen.Add(index);
             Assert.Equal(manager.DeceaseAndCause[index]._symptoms, manager.Patient.Symptoms);
             manager.InstanstatiatePatient(default, default);
         }
+        Assert.Equal(manager.DeceaseAndCause.Length, seen.Count);
     }
 
     [Fact]
@@ -89,6 +91,16 @@ public class GameTests
         Do("wait 3.1");
         Assert.All(Answers, a => Assert.True(a.gameObject.activeSelf));
         Assert.Contains(" " + Find<PatientsManager>().Patient.Type, Text(Good));
+
+        // La bonne réponse peut tomber sur chaque bouton, et un seul bouton nomme la maladie
+        HashSet<string> goodButtons = new HashSet<string>();
+        for (int i = 0; i < 1000; i++)
+        {
+            Find<AnswerGenerator>().GenerateAnswer();
+            goodButtons.Add(Good);
+            Assert.Single(Answers, a => Text(a.gameObject.name).Contains(" " + Find<PatientsManager>().Patient.Type));
+        }
+        Assert.Equal(4, goodButtons.Count);
     }
 
     [Fact]
@@ -135,12 +147,13 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData(1000, "00 : 15")]
-    [InlineData(2600, "00 : 07")]
-    [InlineData(3000, "00 : 07")]
-    public void PatientTime_FallsWithScore_To7Seconds(int score, string shown)
+    [InlineData(1000, 200, 2600, "00 : 15")]
+    [InlineData(2600, 200, 2600, "00 : 07")]
+    [InlineData(3000, 200, 2600, "00 : 07")]
+    [InlineData(2000, 100, 1300, "00 : 07")]
+    public void PatientTime_FallsWithScore_To7Seconds(int score, int variation, int scoreMax, string shown)
     {
-        Host.Set(Find<Score>(), "_score", score);
+        Host.Set(Find<Score>(), "_score", score, "_scoreVariation", variation, "_scoreMaxVar", scoreMax);
         Find<TimerManager>().ResetTimer();
         Assert.Equal(shown, Text("temps du patient"));
     }
@@ -165,7 +178,9 @@ public class GameTests
     [Fact]
     public void Encyclopedia_OpensWithButtonOrP_TurnsSpreadsWithArrowsAsPagesAllow()
     {
-        DeceaseAndCause[] diseases = Find<PatientsManager>().DeceaseAndCause;
+        // 10 maladies : la dernière double page n'en a que 2
+        DeceaseAndCause[] diseases = Find<PatientsManager>().DeceaseAndCause.Take(10).ToArray();
+        Host.Set(Find<PatientsManager>(), "_deceaseAndCause", diseases);
         Do("click book", "wait 0.02");
         Assert.True(Get("encyclopédie").activeSelf);
         Assert.Equal("livre ouvert", Get("book").GetComponent<Image>().sprite.name);
@@ -180,6 +195,7 @@ public class GameTests
 
         Do("click right", "wait 0.02");
         Assert.Equal((true, false), (Get("left").activeSelf, Get("right").activeSelf));
+        Assert.Equal((diseases[9]._deceases, string.Empty, string.Empty), (Text("maladie 2"), Text("maladie 3"), Text("symptômes 3")));
         Do("click left");
         Assert.Equal(diseases[4]._deceases, Text("maladie 1"));
         Assert.Equal(("3", "4"), (Text("page gauche"), Text("page droite")));

@@ -65,7 +65,7 @@ public class PatientsManager : MonoBehaviour
         int randomPatientGender = Random.Range(0, _patients.Length);
 
         //Malade(type)
-        randomType = Random.Range(1, _deceaseAndCause.Length);
+        randomType = Random.Range(0, _deceaseAndCause.Length);
         DeceaseAndCause deceaseAndCause = _deceaseAndCause[randomType];
 
         //Symptome(custom symptoms de chaque malade)

@@ -37,7 +37,7 @@ public class Encyclopédie : MonoBehaviour
         _gameManager.Pause += IsPaused;
 
         //Prendre le nombres de maladies dans le patientManager et en faire des pages, il y a 4 maladies par page
-        for (int i = 0; i < _deceases.Length; i++)
+        for (int i = 0; i < _deceases.Length && i < _patientManager.DeceaseAndCause.Length; i++)
         {
             _deceases[i].text = _patientManager.DeceaseAndCause[i]._deceases;
             for (int j = 0; j < _patientManager.DeceaseAndCause[i]._symptoms.Length; j++)
@@ -132,9 +132,10 @@ public class Encyclopédie : MonoBehaviour
         for (int idxSymptome = 0; idxSymptome < _symptomes.Length; idxSymptome++)
         {
             _symptomes[idxSymptome].text = string.Empty;
+            _deceases[idxSymptome].text = string.Empty;
         }
 
-        for (int i = 0; i < _deceases.Length; i++)
+        for (int i = 0; i < _deceases.Length && i + (4 * (_pageNumber - 1)) < _patientManager.DeceaseAndCause.Length; i++)
         {
             _deceases[i].text = _patientManager.DeceaseAndCause[i + (4 * (_pageNumber - 1))]._deceases;
             for (int j = 0; j < _patientManager.DeceaseAndCause[i + (4 * (_pageNumber - 1))]._symptoms.Length; j++)

@@ -117,13 +117,13 @@ public class Timer : MonoBehaviour
 
     public void ResetTimer()
     {
-        if (_score.Scoring <= 2600)
+        if (_score.Scoring < _score.ScoreMax)
         {
             _timerSecBase = _timerMax - _score.Scoring / _score.Var;
         }
         else
         {
-            _timerSecBase = 7;
+            _timerSecBase = _timerMin;
         }
         _timerSecRest = _timerSecBase % 60;
         _timerMinRest = (_timerSecBase - _timerSecRest) / 60;

@@ -69,7 +69,7 @@ public class AnswerGenerator : MonoBehaviour
     //Génére deux phrase et choisi une réponse parmis les deux + 3 fausses réponses
     private void GetAnswer()
     {
-        int randomButton = Random.Range(0, 3);
+        int randomButton = Random.Range(0, _answersButton.Length);
         int randomStart = Random.Range(0, _dialsManager.PlayerDialsStartText.Length);
         int randomEnd = Random.Range(0, _dialsManager.PlayerDialsEndText.Length);
 
@@ -95,7 +95,7 @@ public class AnswerGenerator : MonoBehaviour
                 int randomEnd = Random.Range(0, _dialsManager.PlayerDialsEndText.Length);
                 string answerText = _dialsManager.PlayerDialsStartText[randomStart] + " " + _patientsManager.DeceaseAndCause[randomInt]._deceases + _dialsManager.PlayerDialsEndText[randomEnd];
                 //S'assure de ne pas généré de mauvaise réponse
-                if (_patientsManager.DeceaseAndCause[randomInt]._deceases == _patientsManager.Patient.Type)
+                while (_patientsManager.DeceaseAndCause[randomInt]._deceases == _patientsManager.Patient.Type)
                 {
                     randomInt = UnityEngine.Random.Range(0, _patientsManager.DeceaseAndCause.Length);
                     answerText = _dialsManager.PlayerDialsStartText[randomStart] + " " + _patientsManager.DeceaseAndCause[randomInt]._deceases + _dialsManager.PlayerDialsEndText[randomEnd];

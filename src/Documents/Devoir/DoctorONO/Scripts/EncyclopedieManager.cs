@@ -42,7 +42,7 @@ public class EncyclopedieManager : MonoBehaviour
         _gameManager.Pause += IsPaused;
 
         //Initie le dictionnaire
-        for (int i = 0; i < _deceases.Length; i++)
+        for (int i = 0; i < _deceases.Length && i < _patientManager.DeceaseAndCause.Length; i++)
         {
             _deceases[i].text = _patientManager.DeceaseAndCause[i]._deceases;
             for(int j = 0; j < _patientManager.DeceaseAndCause[i]._symptoms.Length; j++)
@@ -133,8 +133,9 @@ public class EncyclopedieManager : MonoBehaviour
         for (int i = 0; i < _symptomes.Length;  i++)
         {
             _symptomes[i].text = string.Empty;
+            _deceases[i].text = string.Empty;
         }
-        for (int i = 0; i < _deceases.Length; i++)
+        for (int i = 0; i < _deceases.Length && i + 4 * (_pageNumber - 1) < _patientManager.DeceaseAndCause.Length; i++)
         {
             _deceases[i].text = _patientManager.DeceaseAndCause[i + 4 * (_pageNumber - 1)]._deceases;
             for (int j = 0; j < _patientManager.DeceaseAndCause[i + 4 * (_pageNumber - 1)]._symptoms.Length; j++)

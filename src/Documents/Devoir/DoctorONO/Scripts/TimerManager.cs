@@ -127,13 +127,13 @@ public class TimerManager : MonoBehaviour
     public void ResetTimer()
     {
         //Fixe le temps possible en fonction du score
-        if (_score.Scoring <= 2600)
+        if (_score.Scoring < _score.ScoreMax)
         {
             _timerSecBase = _timerMax - (_score.Scoring / _score.Var);
         }
         else
         {
-            _timerSecBase = 7;
+            _timerSecBase = _timerMin;
         }
 
         _timerSecRest = _timerSecBase % 60;
