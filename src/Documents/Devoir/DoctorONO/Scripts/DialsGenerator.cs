@@ -48,9 +48,9 @@ public class DialsGenerator : MonoBehaviour
     {
         for (int i = 0; i < _repeatDials; i++)
         {
-            int RandomInt_1 = Random.Range(0, _dialsManager.PatientDialsStartText.Length);
-            int RandomInt_2 = Random.Range(0, _dialsManager.PatientDialsEndText.Length);
-            string dialText = _dialsManager.PatientDialsStartText[RandomInt_1] + " " + _patientManager.Patient.Symptoms[i] + " " + _dialsManager.PatientDialsEndText[RandomInt_2];
+            int randomStart = Random.Range(0, _dialsManager.PatientDialsStartText.Length);
+            int randomEnd = Random.Range(0, _dialsManager.PatientDialsEndText.Length);
+            string dialText = _dialsManager.PatientDialsStartText[randomStart] + " " + _patientManager.Patient.Symptoms[i] + " " + _dialsManager.PatientDialsEndText[randomEnd];
             _symptomsList.Add(_patientManager.Patient.Symptoms[i]);
             _textList.Add(dialText);
         }
