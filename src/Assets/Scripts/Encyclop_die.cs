@@ -47,14 +47,14 @@ public class Encyclopédie : MonoBehaviour
         }
 
 
-        int _modPageNumberMax = _nombreMaladie % 4;
-        if (_modPageNumberMax == 0)
+        int modPageNumberMax = _nombreMaladie % 4;
+        if (modPageNumberMax == 0)
         {
             _pageNumberMax = _nombreMaladie / 4;
         }
         else
         {
-            _pageNumberMax = ((_nombreMaladie - _modPageNumberMax) / 4) + 1;
+            _pageNumberMax = ((_nombreMaladie - modPageNumberMax) / 4) + 1;
         }
 
     }

@@ -52,15 +52,15 @@ public class EncyclopedieManager : MonoBehaviour
         }
 
         //Defini le nombre de page qu'il y a dans l'encyclopedie
-        int randomInt = _nombreMaladie % 4;
+        int modPageNumberMax = _nombreMaladie % 4;
         //S'il y a un reste à la division d'entiers
-        if (randomInt == 0)
+        if (modPageNumberMax == 0)
         {
             _pageNumberMax = _nombreMaladie / 4;
         }
         else
         {
-            _pageNumberMax = (_nombreMaladie - randomInt) / 4 + 1;
+            _pageNumberMax = (_nombreMaladie - modPageNumberMax) / 4 + 1;
         }
     }
 
