@@ -58,7 +58,7 @@ public class GameTests
             int index = Array.FindIndex(manager.DeceaseAndCause, d => d._deceases == manager.Patient.Type);
             seen.Add(index);
             Assert.Equal(manager.DeceaseAndCause[index]._symptoms, manager.Patient.Symptoms);
-            manager.InstanstatiatePatient(default, default);
+            manager.InstantiatePatient(default, default);
         }
         Assert.Equal(manager.DeceaseAndCause.Length, seen.Count);
     }

@@ -60,7 +60,7 @@ public class PatientsManager : MonoBehaviour
             _gameManager.PatientUpdate += OnUpdate;
     }
 
-    public void InstanstatiatePatient(Vector3 pos, Quaternion rot)
+    public void InstantiatePatient(Vector3 pos, Quaternion rot)
     {
         int randomPatientGender = Random.Range(0, _patients.Length);
 

@@ -107,7 +107,7 @@ public class Timer : MonoBehaviour
         else
         {
             Destroy(_patientManager.Patient.gameObject);
-            _patientManager.InstanstatiatePatient(_spawnPos.position, _spawnPos.rotation);
+            _patientManager.InstantiatePatient(_spawnPos.position, _spawnPos.rotation);
             ResetTimer();
             _score.Defaite = true;
         }

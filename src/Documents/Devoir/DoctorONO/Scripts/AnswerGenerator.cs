@@ -77,11 +77,11 @@ public class AnswerGenerator : MonoBehaviour
         _answersButton[randomButton].GetComponent<IAction>().IsGood = true;
 
         //Génére 3 mauvaises réponses
-        GeneraterRandomAnswer();
+        GenerateRandomAnswer();
     }
 
     //Génére trois fausse réponse 
-    private void GeneraterRandomAnswer()
+    private void GenerateRandomAnswer()
     {
         int generativNumber = 0;
 

@@ -34,7 +34,7 @@ public class IAction : MonoBehaviour
 
             //Despawn le patient et fait despawn un nouvew patient
             Destroy(_patientManager.Patient.gameObject);
-            _patientManager.InstanstatiatePatient(_spawnPos.position, _spawnPos.rotation);
+            _patientManager.InstantiatePatient(_spawnPos.position, _spawnPos.rotation);
         }
         else
         {
@@ -46,7 +46,7 @@ public class IAction : MonoBehaviour
 
             //Despawn le patient et fait despawn un nouvew patient
             Destroy(_patientManager.Patient.gameObject);
-            _patientManager.InstanstatiatePatient(_spawnPos.position, _spawnPos.rotation);
+            _patientManager.InstantiatePatient(_spawnPos.position, _spawnPos.rotation);
         }
     }
 }

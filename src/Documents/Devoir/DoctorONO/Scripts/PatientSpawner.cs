@@ -6,6 +6,6 @@ public class PatientSpawner : MonoBehaviour
 
     private void Awake()
     {
-        _patientsManager.InstanstatiatePatient(transform.position, transform.rotation);
+        _patientsManager.InstantiatePatient(transform.position, transform.rotation);
     }
 }

@@ -110,7 +110,7 @@ public class TimerManager : MonoBehaviour
         {
             //Despawn le patient et fait despawn un nouvew patient
             Destroy(_patientManager.Patient.gameObject);
-            _patientManager.InstanstatiatePatient(_spawnPos.position, _spawnPos.rotation);
+            _patientManager.InstantiatePatient(_spawnPos.position, _spawnPos.rotation);
 
             //Remet à 0 le texte et enlève le boutton
             for (int i = 0; i < _button.AnswerGenerator.AnswerButton.Length; i++)
