@@ -97,7 +97,7 @@ public class AnswerGenerator : MonoBehaviour
                 //S'assure de ne pas généré de mauvaise réponse
                 while (_patientsManager.DeceaseAndCause[randomInt]._deceases == _patientsManager.Patient.Type)
                 {
-                    randomInt = UnityEngine.Random.Range(0, _patientsManager.DeceaseAndCause.Length);
+                    randomInt = Random.Range(0, _patientsManager.DeceaseAndCause.Length);
                     answerText = _dialsManager.PlayerDialsStartText[randomStart] + " " + _patientsManager.DeceaseAndCause[randomInt]._deceases + _dialsManager.PlayerDialsEndText[randomEnd];
                 }
                 _answersText[generativNumber].text = answerText;
@@ -126,7 +126,7 @@ public class AnswerGenerator : MonoBehaviour
 public class DeceaseAndCause
 {
     public string _deceases = null;
-    [TextAreaAttribute]
+    [TextArea]
     public string[] _symptoms = null;
 
     public DeceaseAndCause(string type, string[] symptoms)
